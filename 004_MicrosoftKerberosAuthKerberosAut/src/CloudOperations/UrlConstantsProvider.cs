@@ -1,5 +1,7 @@
 namespace Microsoft.KerberosAuth.KerberosAuthInterface.CloudOperations
 {
+    using System.Configuration;
+
     /// <summary>
     /// Provides all URL constants.
     /// </summary>
@@ -31,8 +33,8 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.CloudOperations
             get
             {
                 // Format template: {0} must be filled in, for example with a tenant id, before the
-                // URL can be used.
-                return "https://{0}.registration.msappproxy.net/register";
+                // URL can be used. The appSettings key RegistrationServiceEndPoint overrides it.
+                return ConfigurationManager.AppSettings["RegistrationServiceEndPoint"] ?? "https://{0}.registration.msappproxy.net/register";
             }
         }
     }
