@@ -5,7 +5,8 @@ using Microsoft.ApplicationProxy.Connector.TrustedPartyScenarioHandlers;
 using Microsoft.HybridIdentity.AdminAgentLibrary.Handler;
 using Microsoft.HybridIdentity.AdminAgentLibrary.PasswordVault;
 using Microsoft.KerberosAuth.KerberosAuthInterface;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace Microsoft.HybridIdentity.ManagementAgent.AgentService
 {
