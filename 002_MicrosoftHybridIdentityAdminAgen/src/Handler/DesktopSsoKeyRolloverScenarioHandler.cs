@@ -58,7 +58,9 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Handler
 
         protected override Task<string> HandleRequestInternal(string request, IConnectorRequestData requestData)
         {
-            var desktopSsoComputerInfo = this.UpdateDesktopSso("", "");
+            // The request names the on-prem account (DOMAIN\user) whose credential the vault keeps.
+            var credential = this.adapter.Read(request);
+            var desktopSsoComputerInfo = this.UpdateDesktopSso(credential.UserName, credential.Password);
 
             var desktopSsoRequest = new DesktopSsoRequest(true, desktopSsoComputerInfo, "");
 
