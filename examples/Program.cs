@@ -5,6 +5,7 @@ using System.Management.Automation.Runspaces;
 using System.Security;
 using System.Text;
 using Microsoft.HybridIdentity.AdminAgentLibrary.PasswordVault;
+using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using Microsoft.HybridIdentity.AdminAgentLibrary.Utility;
 using Microsoft.KerberosAuth.KerberosAuthInterface;
 using Microsoft.KerberosAuth.KerberosAuthInterface.CloudOperations;
@@ -45,7 +46,9 @@ namespace Security.Example
             Console.WriteLine("Updated: " + updated.ComputerName + ", new secret of " + updated.Secret.Length + " characters");
             Console.WriteLine("Disabled: " + onPrem.DisableDesktopSso(context).ComputerName);
 
-            var token = ProviderRegistry.Instance.CreateInstance<IAADAuthenticationProvider>().GetAuthenticationToken(new Credential("admin@example.com", Secure("cloud-password")));
+            var signIn = ProviderRegistry.Instance.CreateInstance<IAADAuthenticationProvider>();
+            Console.WriteLine("Interactive sign-in to tenant " + signIn.GetAuthenticationToken(PromptBehavior.Auto).TenantId);
+            var token = signIn.GetAuthenticationToken(new Credential("admin@example.com", Secure("cloud-password")));
             Console.WriteLine("Token for tenant " + token.TenantId + ": " + token.AccessToken);
             var registration = ProviderRegistry.Instance.CreateInstance<IRegistrationServiceProvider>();
             Console.WriteLine("Enabled: " + registration.EnableDesktopSso(new DesktopSsoRequest(true, updated, token.AccessToken), token.TenantId).IsSuccessful);

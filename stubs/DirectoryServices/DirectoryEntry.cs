@@ -8,7 +8,6 @@ namespace System.DirectoryServices
     [Flags]
     public enum AuthenticationTypes
     {
-        None = 0,
         Secure = 1,
         Signing = 512
     }
@@ -76,7 +75,7 @@ namespace System.DirectoryServices
             }
 
             var entry = domain.Get(this.Dn);
-            foreach (var staged in this.properties?.Staged.ToList() ?? new List<KeyValuePair<string, PropertyValueCollection>>())
+            foreach (var staged in this.properties?.Staged.ToList() ?? Enumerable.Empty<KeyValuePair<string, PropertyValueCollection>>())
             {
                 entry.Attributes[staged.Key] = staged.Value.Values.ToList();
                 staged.Value.IsStaged = false;

@@ -15,7 +15,6 @@ namespace System.DirectoryServices
 
     public enum ReferralChasingOption
     {
-        None = 0,
         All = 96
     }
 

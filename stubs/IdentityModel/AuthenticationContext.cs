@@ -12,9 +12,7 @@ namespace Microsoft.IdentityModel.Clients.ActiveDirectory
 
     public enum PromptBehavior
     {
-        Auto,
-        Always,
-        Never
+        Auto
     }
 
     public class PlatformParameters
