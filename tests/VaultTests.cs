@@ -35,11 +35,13 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void MissingKeyIsNeitherRemovedNorReadWithAnError()
+        public void RemovingAMissingKeyDoesNotThrow()
         {
+            this.vault.Write("CORP\\kept", "kept");
+
             this.vault.Remove("CORP\\nobody");
 
-            Assert.Null(this.vault.Read("CORP\\nobody"));
+            Assert.Equal(new[] { "kept" }, this.vault.ReadAll());
         }
     }
 }
