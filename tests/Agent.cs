@@ -14,7 +14,7 @@ namespace Security.Tests
     /// </summary>
     internal static class Agent
     {
-        private static readonly string Root = FindRoot(AppContext.BaseDirectory);
+        internal static readonly string Root = FindRoot(AppContext.BaseDirectory);
 
         private static readonly string OutputFolder = Path.Combine(
             Root, "001_MicrosoftHybridIdentityManagemen", Path.GetRelativePath(Path.Combine(Root, "tests"), AppContext.BaseDirectory));

@@ -1,6 +1,9 @@
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Management.Automation;
 using Microsoft.HybridIdentity.AdminAgentLibrary.Response;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -29,7 +32,9 @@ namespace Security.Tests
                 null,
                 Request + "{}",
                 Request + "{\"Commands\":[{\"CommandText\":\"Get-ADSyncMVObject\"},{\"CommandText\":\"Remove-Item\"}]}",
-                Request + "{\"Commands\":[{\"CommandText\":\"Get-ADSyncConnector\",\"Parameters\":[{\"Name\":\"Bogus\",\"Value\":\"x\"}]}]}").Select(Response).ToList();
+                Request + "{\"Commands\":[{\"CommandText\":\"Get-ADSyncConnector\",\"Parameters\":[{\"Name\":\"Bogus\",\"Value\":\"x\"}]}]}",
+                Request + JsonConvert.SerializeObject(new { Commands = new[] { new { CommandText = "Import-Module", Parameters = new[] { new { Name = "Name", Value = Path.Combine(Agent.Root, "stubs", "PowerShell", "SyncEngine", "SyncEngine.psm1") } } } } }),
+                Request + "{\"Commands\":[{\"CommandText\":\"Import-Module\",\"Parameters\":[{\"Name\":\"Name\",\"Value\":\"SyncEngine\"}]}]}").Select(Response).ToList();
 
             Assert.Equal((int)ResponseStatus.Failure, (int)answers[0]["Status"]);
             Assert.Equal("Commands missing in the request", (string)answers[0]["ErrorRecords"][0]["ErrorDetails"]["Message"]);
@@ -37,6 +42,18 @@ namespace Security.Tests
             Assert.Equal("Command Remove-Item is not supported", (string)answers[1]["ErrorRecords"][0]["ErrorDetails"]["Message"]);
             Assert.Equal((int)ResponseStatus.Failure, (int)answers[2]["Status"]);
             Assert.Contains("'Bogus'", (string)answers[2]["ErrorRecords"][0]["Exception"]["Message"]);
+            Assert.Equal("Command Import-Module is not supported", (string)answers[3]["ErrorRecords"][0]["ErrorDetails"]["Message"]);
+            Assert.Equal((int)ResponseStatus.Success, (int)answers[4]["Status"]);
+        }
+
+        [Fact]
+        public void NullOutputIsWrittenBesideTheOthers()
+        {
+            var response = new UserDataHandlerResponse(ResponseStatus.Success, null, new Collection<PSObject> { null, new PSObject("text") });
+
+            var json = JObject.Parse(JsonConvert.SerializeObject(response));
+
+            Assert.Equal(new[] { null, "text" }, JArray.Parse((string)json["PSObjectsJson"]).Values<string>());
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Response
             if (this.PSObjects.Any(p => !string.IsNullOrEmpty(p?.ImmediateBaseObject?.ToString())))
             {
                 this.PSObjectsJson = JsonConvert.SerializeObject(
-                    this.PSObjects.Select(p => p.ImmediateBaseObject),
+                    this.PSObjects.Select(p => p?.ImmediateBaseObject),
                     new JsonSerializerSettings()
                     {
                         ReferenceLoopHandling = ReferenceLoopHandling.Ignore

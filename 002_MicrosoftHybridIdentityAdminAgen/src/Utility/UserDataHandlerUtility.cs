@@ -2,6 +2,7 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Utility
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Management.Automation.Runspaces;
 
@@ -44,6 +45,13 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Utility
             foreach (Command command in commands)
             {
                 bool isMatch = SupportedCommands.Any(s => s.Equals(command.CommandText, StringComparison.OrdinalIgnoreCase));
+
+                // Import-Module is supported only for a module named without a path, which is then
+                // found in the folders on PSModulePath.
+                if (isMatch && command.CommandText.Equals("Import-Module", StringComparison.OrdinalIgnoreCase))
+                {
+                    isMatch = command.Parameters.All(p => Convert.ToString(p.Value, CultureInfo.InvariantCulture).IndexOfAny(new[] { '/', '\\', ':' }) < 0);
+                }
 
                 if (!isMatch)
                 {

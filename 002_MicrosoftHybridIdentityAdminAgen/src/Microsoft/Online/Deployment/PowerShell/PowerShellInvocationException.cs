@@ -83,6 +83,8 @@ namespace Microsoft.Online.Deployment.PowerShell
             {
                 throw new ArgumentNullException(nameof(info));
             }
+
+            this.FullyQualifiedErrorId = info.GetString(nameof(this.FullyQualifiedErrorId));
         }
 
         /// <summary>
@@ -102,6 +104,7 @@ namespace Microsoft.Online.Deployment.PowerShell
                 throw new ArgumentNullException(nameof(info));
             }
 
+            info.AddValue(nameof(this.FullyQualifiedErrorId), this.FullyQualifiedErrorId);
             base.GetObjectData(info, context);
         }
     }
