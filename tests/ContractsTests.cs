@@ -30,6 +30,15 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void LoggedTextHoldsNoKeyAndTakesMissingConsumerGroups()
+        {
+            var access = new BlobContainerAccessInfo { BlobEndpoint = "https://blob", AuthKey = "a2V5PQ==", ContainerName = "logs" };
+
+            Assert.DoesNotContain("a2V5PQ==", access.ToString());
+            Assert.EndsWith("ConsumerGroups: ", new EventHubPolicyInfo { EventHubName = "hub" }.ToString());
+        }
+
+        [Fact]
         public void EventHubPolicyTravelsAsItsKnownBaseType()
         {
             var sent = new PolicyAndEventHubKeyInfo

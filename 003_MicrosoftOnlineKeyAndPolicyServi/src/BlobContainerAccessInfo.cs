@@ -35,12 +35,12 @@ namespace Microsoft.Online.KeyAndPolicyService.Contracts
 
         /// <summary>
         /// Uses the current culture, so the logged expiry number may format differently from
-        /// machine to machine.
+        /// machine to machine. The key itself is not written, only whether there is one.
         /// </summary>
         public override string ToString()
         {
             return string.Format(CultureInfo.CurrentCulture, "BlobEndpoint={0}, AuthKey={1}, Duration={2}, Container={3}", 
-                this.BlobEndpoint, this.AuthKey, this.AuthKeyExpiryDurationInMinutes, this.ContainerName);
+                this.BlobEndpoint, string.IsNullOrEmpty(this.AuthKey) ? string.Empty : "****", this.AuthKeyExpiryDurationInMinutes, this.ContainerName);
         }
     }
 }

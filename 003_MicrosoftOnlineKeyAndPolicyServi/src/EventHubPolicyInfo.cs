@@ -48,10 +48,9 @@ namespace Microsoft.Online.KeyAndPolicyService.Contracts
 
         public override string ToString()
         {
-            // string.Join on ConsumerGroups throws ArgumentNullException when it is null, so set
-            // it, possibly empty, before logging.
+            // No ConsumerGroups are written as an empty list.
             return string.Format(CultureInfo.InvariantCulture, "SBNamespace: '{0}', EHName: '{1}', RegionPair: '{2} [{3}]', Partitions: '{4}', ConsumerGroups: {5}", 
-                this.ServiceBusNamespace, this.EventHubName, this.Region, this.FailoverRegion, this.PartitionCount, string.Join(";", this.ConsumerGroups.ToArray()));
+                this.ServiceBusNamespace, this.EventHubName, this.Region, this.FailoverRegion, this.PartitionCount, string.Join(";", (this.ConsumerGroups ?? Enumerable.Empty<string>()).ToArray()));
         }
     }
 }

@@ -34,13 +34,13 @@ namespace Microsoft.Online.KeyAndPolicyService.Contracts
         NotificationConsentResponseType GetNotificationConsentResponse(string tenantName, string tenantEnvironment, string machineId, string userId);
 
         /// <summary>
-        /// The authorizedParty path segment comes first here, which keeps this template distinct
-        /// from the per-machine template above.
+        /// authorizedParty travels in the query string, so the path has two segments after the
+        /// prefix and stays distinct from the three of the per-machine template above.
         /// </summary>
         [OperationContract]
         [WebInvoke(
             Method = "GET",
-            UriTemplate = "/NotificationConsentResponses/{authorizedParty}/{tenantName}/{tenantEnvironment}")]
+            UriTemplate = "/NotificationConsentResponses/{tenantName}/{tenantEnvironment}?authorizedParty={authorizedParty}")]
         List<NotificationConsentResponse> GetNotificationConsentResponses(string authorizedParty, string tenantName, string tenantEnvironment);
     }
 

@@ -54,14 +54,15 @@ namespace Microsoft.Online.KeyAndPolicyService.Contracts
                 throw new System.ArgumentException("Invalid format for the service bus connection string.", "serviceBusConnectionString");
             }
 
-            var tupleList = new Dictionary<string, string>();
+            var tupleList = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
             var keyValuePairs = serviceBusConnectionString.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
             keyValuePairs.ForEach(s =>
             {
                 // Splits at the first '=', so Base64 padding in the key stays in the value. A pair
                 // with no '=' gives -1, and Substring then throws.
                 var indexOfEqual = s.IndexOf('=');
-                // Key lookup is case-sensitive, and a repeated key throws from Dictionary.Add.
+                // Keys are matched without regard to case, as the Endpoint check above is, and a
+                // repeated key throws from Dictionary.Add.
                 tupleList.Add(s.Substring(0, indexOfEqual), s.Substring(indexOfEqual + 1, s.Length - 1 - indexOfEqual));
             });
 
