@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Microsoft.KerberosAuth.KerberosAuthInterface;
 using Microsoft.KerberosAuth.KerberosAuthInterface.Models;
+using Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations;
 using Microsoft.KerberosAuth.KerberosAuthInterface.Utilities;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -77,10 +78,35 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void DeleteThatFailsIsNotTakenForAMissingAccount()
+        {
+            ProviderRegistry.Instance.RegisterProvider<ILdapClientProvider, DeleteRefusingDirectory>(true);
+            try
+            {
+                Assert.Throws<UnauthorizedAccessException>(() => this.provider.DeleteComputerAccount(this.context));
+            }
+            finally
+            {
+                ProviderRegistry.Instance.RegisterProvider<ILdapClientProvider, LdapClientProvider>(true);
+            }
+        }
+
+        [Fact]
         public void ValidateCredentialsChecksThePassword()
         {
             Assert.True(ActiveDirectoryUtilities.ValidateCredentials(StandIns.Administrator, StandIns.Secure(StandIns.AdministratorPassword)));
             Assert.False(ActiveDirectoryUtilities.ValidateCredentials(StandIns.Administrator, StandIns.Secure("wrong")));
+        }
+
+        /// <summary>
+        /// The directory stand-in, but for a delete that the server refuses.
+        /// </summary>
+        private class DeleteRefusingDirectory : LdapClientProvider, ILdapClientProvider
+        {
+            public new void DeleteDirectoryEntry(string dn, OnPremAuthenticationContext onPremAuthenticationContext)
+            {
+                throw new UnauthorizedAccessException("Access is denied.");
+            }
         }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.HybridIdentity.AdminAgentLibrary.Utility;
 using Microsoft.KerberosAuth.KerberosAuthInterface;
 using Microsoft.KerberosAuth.KerberosAuthInterface.Utilities;
@@ -48,10 +50,17 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void SecureDataIsWholeAesBlocksAndZeroingClears()
+        public void SecureDataDecryptsWithTheIvInFrontAndZeroingClears()
         {
-            var encrypted = Convert.FromBase64String(EncryptionManager.CreateSecureData(new byte[20], StandIns.Secure("password"), BitConverter.GetBytes(EncryptionManager.GenerateSalt())));
-            Assert.Equal(32, encrypted.Length);
+            var salt = BitConverter.GetBytes(EncryptionManager.GenerateSalt());
+            var data = Encoding.UTF8.GetBytes("twenty bytes of data");
+            var encrypted = Convert.FromBase64String(EncryptionManager.CreateSecureData(data, StandIns.Secure("password"), salt));
+            using (var aes = Aes.Create())
+            {
+                aes.Key = Rfc2898DeriveBytes.Pbkdf2("password", salt, 1000, HashAlgorithmName.SHA1, 32);
+                Assert.Equal(data, aes.DecryptCbc(encrypted[16..], encrypted[..16]));
+            }
+
             Assert.Throws<ArgumentNullException>(() => EncryptionManager.CreateSecureData(null, StandIns.Secure("password"), new byte[8]));
 
             var arrays = new[] { new byte[] { 1, 2 }, new byte[] { 3 } };

@@ -229,8 +229,8 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface
                 // roll back by deleting the computer account if any step fails
                 ConsoleLogger.Instance.TraceException(ex);
                 // Rolls back a half-created account, for example one created without a password.
-                // Any failure inside the delete is swallowed there, so the original exception is
-                // the one rethrown.
+                // The original exception is rethrown; a delete that fails throws its own instead,
+                // once the original has been traced above.
                 this.DeleteComputerAccount(onPremAuthenticationContext);
                 throw;
             }
@@ -349,14 +349,15 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface
             this.ValidateOnPremAuthenticationContext(onPremAuthenticationContext);
 
             var ldapClient = ProviderRegistry.Instance.CreateInstance<ILdapClientProvider>();
+            string computerDn = null;
 
             try
             {
                 // Get SSO computer account's distinguished name
                 ConsoleLogger.Instance.WriteInformational("DeleteComputerAccount: Locating SSO computer account with name '{0}'...", this.DefaultComputerAccountName);
-                // Any exception from here on, including a failed delete, lands in the catch below
-                // and is reported as not found.
-                var computerDn = this.GetDesktopSsoComputerAccountDn(onPremAuthenticationContext);
+                // An exception in the lookup lands in the catch below and is reported as not
+                // found; one after the account was found, such as a failed delete, is thrown.
+                computerDn = this.GetDesktopSsoComputerAccountDn(onPremAuthenticationContext);
                 var computerDomainName = ActiveDirectoryUtilities.GetDomainNameFromDistinguishedName(computerDn);
 
                 // Delete the object and return successfully
@@ -365,7 +366,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface
                 // The DN is read before the delete, because the entry no longer exists afterwards.
                 return this.CreateDesktopSsoComputerInfo(computerDn, this.DefaultComputerAccountName, string.Empty);
             }
-            catch
+            catch when (computerDn == null)
             {
                 ConsoleLogger.Instance.WriteWarning("DeleteComputerAccount: Could not find SSO computer account with name '{0}'.", this.DefaultComputerAccountName);
             }

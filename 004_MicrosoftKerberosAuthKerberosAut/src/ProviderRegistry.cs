@@ -55,11 +55,10 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface
         // Called when garbage collected, where implemented dispose to release all the IDisposable objects.
         ~ProviderRegistry()
         {
-            // The dictionary values are ProviderRegistration objects, which are not IDisposable,
-            // so this cast yields null and no cached provider is disposed here.
+            // Each registration's cached instance, if any, is disposed when it is IDisposable.
             foreach (var instanceRegistration in providers)
             {
-                var disposableInstance = instanceRegistration.Value as IDisposable;
+                var disposableInstance = instanceRegistration.Value.CreatedInstance as IDisposable;
                 if (disposableInstance != null)
                 {
                     disposableInstance.Dispose();

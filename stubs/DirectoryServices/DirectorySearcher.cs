@@ -68,9 +68,13 @@ namespace System.DirectoryServices
         }
     }
 
-    public class SearchResultCollection : ReadOnlyCollection<SearchResult>
+    public class SearchResultCollection : ReadOnlyCollection<SearchResult>, IDisposable
     {
         internal SearchResultCollection(IList<SearchResult> results) : base(results)
+        {
+        }
+
+        public void Dispose()
         {
         }
     }

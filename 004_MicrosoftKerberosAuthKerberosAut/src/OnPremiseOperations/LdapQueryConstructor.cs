@@ -184,9 +184,12 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
                     // FindAll returns results from the base and, through referrals, from other
                     // domains. The values are merged per property, so the output no longer says
                     // which entry a value came from.
-                    foreach (var result in searcher.FindAll().OfType<SearchResult>())
+                    using (var results = searcher.FindAll())
                     {
-                        AddSearchResultToReturnObject(result, propertiesToLoad, ref returnValue);
+                        foreach (var result in results.OfType<SearchResult>())
+                        {
+                            AddSearchResultToReturnObject(result, propertiesToLoad, ref returnValue);
+                        }
                     }
                 }
             }

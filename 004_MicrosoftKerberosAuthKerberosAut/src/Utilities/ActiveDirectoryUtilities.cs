@@ -51,9 +51,9 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
             }
             // Everything from the first DC= onward is kept: "CN=x,DC=corp,DC=contoso,DC=com"
             // becomes "..corp,.contoso,.com", then ".corp,.contoso,.com" is trimmed to
-            // "corp,.contoso,.com", and removing commas gives "corp.contoso.com". The DC= replace
-            // is case-sensitive even though the search is not.
-            return dn.Substring(dn.IndexOf("DC=", StringComparison.OrdinalIgnoreCase)).Replace("DC=", ".").Trim(new [] { '.' }).Replace(",", string.Empty);
+            // "corp,.contoso,.com", and removing commas gives "corp.contoso.com". Both the search
+            // and the DC= replace are without regard to case.
+            return dn.Substring(dn.IndexOf("DC=", StringComparison.OrdinalIgnoreCase)).Replace("DC=", ".", StringComparison.OrdinalIgnoreCase).Trim(new [] { '.' }).Replace(",", string.Empty);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
@@ -17,10 +18,10 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
     public static class EncryptionManager
     {
         /// <summary>
-        /// This static cache is filled without a lock, so concurrent first use of a flag
-        /// combination may build its set more than once.
+        /// This static cache is safe to fill from several threads, but concurrent first use of a
+        /// flag combination may build its set more than once.
         /// </summary>
-        private static readonly Dictionary<RandomInclude, char[]> CharacterArrays = new Dictionary<RandomInclude, char[]>();
+        private static readonly ConcurrentDictionary<RandomInclude, char[]> CharacterArrays = new ConcurrentDictionary<RandomInclude, char[]>();
 
         /// <summary>
         /// Generates a random salt value.
@@ -180,7 +181,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
 
         /// <summary>
         /// Encrypts data with AES-256 in CBC mode, using a key derived from password and salt with
-        /// Rfc2898DeriveBytes. The result is Base64 text.
+        /// Rfc2898DeriveBytes. The result is Base64 text of the IV followed by the encrypted data.
         /// </summary>
         [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope")]
         public static string CreateSecureData(byte[] data, SecureString password, byte[] salt)
@@ -212,12 +213,12 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
                         // 256 / 8 gives 32 key bytes.
                         aes.Key = dk.GetBytes(aes.KeySize / 8);
                         
-                        // No IV is set, so AesManaged's randomly generated IV is used and is not
-                        // part of the output. Decrypting the result needs that same IV.
+                        // No IV is set, so AesManaged's randomly generated IV is used. It is written
+                        // in front of the encrypted data, since decrypting the result needs it.
                         using (var encryptor = aes.CreateEncryptor())
                         {
                             var dataBytes = encryptor.TransformFinalBlock(data, 0, data.Length);
-                            return Convert.ToBase64String(dataBytes);
+                            return Convert.ToBase64String(aes.IV.Concat(dataBytes).ToArray());
                         }
                     }
                 }
