@@ -17,7 +17,7 @@ namespace Security.Tests
         internal static readonly string Root = FindRoot(AppContext.BaseDirectory);
 
         private static readonly string OutputFolder = Path.Combine(
-            Root, "001_MicrosoftHybridIdentityManagemen", Path.GetRelativePath(Path.Combine(Root, "tests"), AppContext.BaseDirectory));
+            Root, "Microsoft.HybridIdentity.ManagementAgent", Path.GetRelativePath(Path.Combine(Root, "tests"), AppContext.BaseDirectory));
 
         /// <summary>
         /// Sends the request lines, ends the input and returns the answer lines once the agent has
