@@ -261,7 +261,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface
             foreach (var wellKnownObject in wellKnownObjects)
             {
                 // Read more: https://msdn.microsoft.com/en-us/library/ms679026(v=vs.85).aspx#values
-                if (!string.IsNullOrEmpty(wellKnownObject) && wellKnownObject.StartsWith("B:32:AA312825768811D1ADED00C04FD8D5CD:", StringComparison.InvariantCultureIgnoreCase))
+                if (!string.IsNullOrEmpty(wellKnownObject) && wellKnownObject.StartsWith(Constants.WellKnownObjectsStringFormat, StringComparison.InvariantCultureIgnoreCase))
                 {
                     // Splitting on the prefix leaves only the DN after it. More or fewer than one
                     // piece means the value is malformed.

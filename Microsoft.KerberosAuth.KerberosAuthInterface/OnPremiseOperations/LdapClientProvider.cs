@@ -92,7 +92,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
 
             LdapQueryConstructor.CreateDirectoryEntry(
             parentDn,
-            string.Format(CultureInfo.InvariantCulture, "{0}={1}", "CN", childDisplayName),
+            string.Format(CultureInfo.InvariantCulture, Constants.CnChildPrefix, childDisplayName),
             objectType,
             properties,
             onPremAuthenticationContext.Username,
@@ -109,10 +109,10 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
             ValidateOnPremAuthenticationContext(onPremAuthenticationContext);
 
             // A base-scope search of the domain root reads only the wellKnownObjects attribute.
-            Dictionary<string, HashSet<object>> wellKnownContainerAttributes = LdapQueryConstructor.GetSearchResultsUnderBaseDn("(objectClass=*)", SearchScope.Base, GetDomainDistinguishedName(onPremAuthenticationContext), onPremAuthenticationContext.Username, onPremAuthenticationContext.Password, new List<string> { "wellKnownObjects" });
+            Dictionary<string, HashSet<object>> wellKnownContainerAttributes = LdapQueryConstructor.GetSearchResultsUnderBaseDn(Constants.NoFilter, SearchScope.Base, GetDomainDistinguishedName(onPremAuthenticationContext), onPremAuthenticationContext.Username, onPremAuthenticationContext.Password, new List<string> { Constants.WellKnownObjects });
 
             HashSet<object> wellKnownContainerObjects;
-            if (wellKnownContainerAttributes.Count == 0 || !wellKnownContainerAttributes.TryGetValue("wellKnownObjects", out wellKnownContainerObjects))
+            if (wellKnownContainerAttributes.Count == 0 || !wellKnownContainerAttributes.TryGetValue(Constants.WellKnownObjects, out wellKnownContainerObjects))
             {
                 return new string[0];
             }
@@ -157,7 +157,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
             {
                 // The password is set through the directory object's SetPassword method and
                 // committed right away; the string is passed as it is.
-                ldapObject.Invoke("SetPassword", new object[] { password });
+                ldapObject.Invoke(Constants.Password, new object[] { password });
                 ldapObject.CommitChanges();
             }
         }
@@ -175,22 +175,22 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
             ValidateOnPremAuthenticationContext(onPremAuthenticationContext);
 
             // Query 1: spn query with 2 spns.
-            List<string> mappingOfSpnQueries = spns.Select(spn => string.Format(CultureInfo.InvariantCulture, "(servicePrincipalName={0})", EscapeLdapFilterValue(spn))).ToList();
+            List<string> mappingOfSpnQueries = spns.Select(spn => string.Format(CultureInfo.InvariantCulture, Constants.ServicePrincipalNameFilter, EscapeLdapFilterValue(spn))).ToList();
             string queryResult = string.Join(string.Empty, mappingOfSpnQueries);
 
             // Query 2: sAMAccountName query.
-            string computerName = string.Format(CultureInfo.InvariantCulture, "{0}$", samAccountName);
-            string samAccountNameQuery = string.Format(CultureInfo.InvariantCulture, "(sAMAccountName={0})", EscapeLdapFilterValue(computerName));
+            string computerName = string.Format(CultureInfo.InvariantCulture, Constants.SamAccountNameFormat, samAccountName);
+            string samAccountNameQuery = string.Format(CultureInfo.InvariantCulture, Constants.SamLdapFilter, EscapeLdapFilterValue(computerName));
 
             // Query 1 OR Query 2
             queryResult = queryResult + samAccountNameQuery;
             // With two SPNs the filter becomes
             // "(|(servicePrincipalName=a)(servicePrincipalName=b)(sAMAccountName=n$))", so any
             // single match is returned.
-            queryResult = string.Format(CultureInfo.InvariantCulture, "(|{0})", queryResult);
+            queryResult = string.Format(CultureInfo.InvariantCulture, Constants.OrOperatorLdapFilters, queryResult);
 
             // Query 3: domain query.
-            var distinguishedNames = LdapQueryConstructor.GetSearchResultsUnderBaseDn(queryResult, SearchScope.Subtree, GetDomainDistinguishedName(onPremAuthenticationContext), onPremAuthenticationContext.Username, onPremAuthenticationContext.Password, new List<string> { "distinguishedName" });
+            var distinguishedNames = LdapQueryConstructor.GetSearchResultsUnderBaseDn(queryResult, SearchScope.Subtree, GetDomainDistinguishedName(onPremAuthenticationContext), onPremAuthenticationContext.Username, onPremAuthenticationContext.Password, new List<string> { Constants.DistinguishedName });
 
             // No match yields an empty list. Results that lack distinguishedName values throw
             // below instead.
@@ -200,7 +200,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
             }
 
             HashSet<object> distinguishedNameObjects;
-            if (!distinguishedNames.TryGetValue("distinguishedName", out distinguishedNameObjects) || distinguishedNameObjects.Count == 0)
+            if (!distinguishedNames.TryGetValue(Constants.DistinguishedName, out distinguishedNameObjects) || distinguishedNameObjects.Count == 0)
             {
                 ConsoleLogger.Instance.WriteError("cannot get distinguished names of the objects that have the same properties as desktopSso computer account.");
                 throw new InvalidOperationException("cannot get distinguished names of the objects that have the same properties as desktopSso computer account.");
@@ -255,7 +255,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
                     {
                         // The first value of distinguishedName on the domain root entry, such as
                         // "DC=corp,DC=contoso,DC=com".
-                        return (rootNamingContext.Properties["distinguishedName"][0] as string);
+                        return (rootNamingContext.Properties[Constants.DistinguishedName][0] as string);
                     }
                 }
             }

@@ -141,7 +141,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
         {
             string fqdn = ActiveDirectoryUtilities.GetDomainNameFromDistinguishedName(dn);
 
-            return string.Format(CultureInfo.InvariantCulture, "{0}{1}/{2}", "LDAP://", fqdn, dn);
+            return string.Format(CultureInfo.InvariantCulture, Constants.LdapQueryPrefix, fqdn, dn);
         }
 
         /// <summary>
