@@ -2,8 +2,6 @@ using System.Runtime.Serialization;
 
 namespace Microsoft.Online.KeyAndPolicyService.Contracts
 {
-    using KeyAndPolicyService.Contracts;
-
     /// <summary>
     /// Wire contract returned by the agent update check; members serialize by property name, so
     /// renaming one changes the XML agents read.

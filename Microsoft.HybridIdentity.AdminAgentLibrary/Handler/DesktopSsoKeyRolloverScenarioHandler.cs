@@ -79,8 +79,7 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Handler
 
             OnPremAuthenticationContext authContext = new OnPremAuthenticationContext(username, securePassword);
 
-            DesktopSsoComputerInfo info = this.onPremKerberosAuthProvider.UpdateComputerAccount(authContext);
-            return info;
+            return this.onPremKerberosAuthProvider.UpdateComputerAccount(authContext);
         }
     }
 }

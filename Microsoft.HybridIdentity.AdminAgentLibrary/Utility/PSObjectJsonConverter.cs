@@ -32,7 +32,7 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Utility
 
             writer.WriteStartObject();
 
-            var namingStrategy = (((serializer.ContractResolver is DefaultContractResolver) ? (serializer.ContractResolver as DefaultContractResolver).NamingStrategy : null) ?? new DefaultNamingStrategy());
+            var namingStrategy = (serializer.ContractResolver as DefaultContractResolver)?.NamingStrategy ?? new DefaultNamingStrategy();
 
             foreach (var psPropertyInfo in psObject.Properties)
             {
