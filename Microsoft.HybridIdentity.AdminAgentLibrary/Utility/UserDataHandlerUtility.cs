@@ -31,11 +31,11 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Utility
         /// Checks if all commands in the request are supported
         /// </summary>
         /// <param name="commands">Commands retrieved from request</param>
-        /// <param name="unspportedCommand">On output, is set to the first unsupported command if it exists</param>
+        /// <param name="unsupportedCommand">On output, is set to the first unsupported command if it exists</param>
         /// <returns>Returns true if all commands are supported and false if we find a single unsupported command</returns>
-        public static bool ValidateCommandsSupported(List<Command> commands, out string unspportedCommand)
+        public static bool ValidateCommandsSupported(List<Command> commands, out string unsupportedCommand)
         {
-            unspportedCommand = null;
+            unsupportedCommand = null;
 
             if (commands == null)
             {
@@ -55,7 +55,7 @@ namespace Microsoft.HybridIdentity.AdminAgentLibrary.Utility
 
                 if (!isMatch)
                 {
-                    unspportedCommand = command.CommandText;
+                    unsupportedCommand = command.CommandText;
                     return false;
                 }
             }

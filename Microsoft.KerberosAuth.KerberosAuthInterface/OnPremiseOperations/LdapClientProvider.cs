@@ -176,21 +176,21 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
 
             // Query 1: spn query with 2 spns.
             List<string> mappingOfSpnQueries = spns.Select(spn => string.Format(CultureInfo.InvariantCulture, Constants.ServicePrincipalNameFilter, EscapeLdapFilterValue(spn))).ToList();
-            string queryResult = string.Join(string.Empty, mappingOfSpnQueries);
+            string ldapFilter = string.Join(string.Empty, mappingOfSpnQueries);
 
             // Query 2: sAMAccountName query.
             string computerName = string.Format(CultureInfo.InvariantCulture, Constants.SamAccountNameFormat, samAccountName);
             string samAccountNameQuery = string.Format(CultureInfo.InvariantCulture, Constants.SamLdapFilter, EscapeLdapFilterValue(computerName));
 
             // Query 1 OR Query 2
-            queryResult = queryResult + samAccountNameQuery;
+            ldapFilter = ldapFilter + samAccountNameQuery;
             // With two SPNs the filter becomes
             // "(|(servicePrincipalName=a)(servicePrincipalName=b)(sAMAccountName=n$))", so any
             // single match is returned.
-            queryResult = string.Format(CultureInfo.InvariantCulture, Constants.OrOperatorLdapFilters, queryResult);
+            ldapFilter = string.Format(CultureInfo.InvariantCulture, Constants.OrOperatorLdapFilters, ldapFilter);
 
             // Query 3: domain query.
-            var distinguishedNames = LdapQueryConstructor.GetSearchResultsUnderBaseDn(queryResult, SearchScope.Subtree, GetDomainDistinguishedName(onPremAuthenticationContext), onPremAuthenticationContext.Username, onPremAuthenticationContext.Password, new List<string> { Constants.DistinguishedName });
+            var distinguishedNames = LdapQueryConstructor.GetSearchResultsUnderBaseDn(ldapFilter, SearchScope.Subtree, GetDomainDistinguishedName(onPremAuthenticationContext), onPremAuthenticationContext.Username, onPremAuthenticationContext.Password, new List<string> { Constants.DistinguishedName });
 
             // No match yields an empty list. Results that lack distinguishedName values throw
             // below instead.

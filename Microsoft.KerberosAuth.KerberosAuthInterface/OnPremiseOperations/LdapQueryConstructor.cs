@@ -213,7 +213,7 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
             {
                 if (result.Properties.Contains(prop) && result.Properties[prop].Count > 0)
                 {
-                    HashSet<object> tHashSet;
+                    HashSet<object> existingSet;
                     // HashSet drops values that repeat across results, so two entries sharing a
                     // value contribute it only once.
                     if (!dictionary.ContainsKey(prop))
@@ -224,10 +224,10 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.OnPremiseOperations
                     }
                     else
                     {
-                        dictionary.TryGetValue(prop, out tHashSet);
-                        if (tHashSet != null)
+                        dictionary.TryGetValue(prop, out existingSet);
+                        if (existingSet != null)
                         {
-                            AddToDictionary(tHashSet, result.Properties[prop]);
+                            AddToDictionary(existingSet, result.Properties[prop]);
                         }
                     }
                 }

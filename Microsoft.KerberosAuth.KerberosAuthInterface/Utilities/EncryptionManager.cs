@@ -59,12 +59,12 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
                     var bytes = new byte[length];
                     rngCsp.GetBytes(bytes);
 
-                    foreach (var t in bytes)
+                    foreach (var randomByte in bytes)
                     {
                         // A byte modulo the set size picks each character. Unless the size divides
                         // 256, lower indices come up slightly more often; a 62-character set gives
                         // indices 0–7 five chances out of 256 and the rest four.
-                        result.AppendChar(chars[t % chars.Length]);
+                        result.AppendChar(chars[randomByte % chars.Length]);
                     }
                 }
 
@@ -94,9 +94,9 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
                 var bytes = new byte[length];
                 rngCsp.GetBytes(bytes);
 
-                foreach (var t in bytes)
+                foreach (var randomByte in bytes)
                 {
-                    result.Append(chars[t % chars.Length]);
+                    result.Append(chars[randomByte % chars.Length]);
                 }
             }
 
@@ -198,10 +198,10 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
                 passwordBstr = Marshal.SecureStringToBSTR(password);
 
                 // Unprotect and copy BSTR to managed memory so that it can be fed to Rfc2898DeriveBytes
-                var start = Marshal.PtrToStringBSTR(passwordBstr);
+                var passwordText = Marshal.PtrToStringBSTR(passwordBstr);
 
                 // Derive key from password using PBKDF
-                using (var dk = new Rfc2898DeriveBytes(start, salt))
+                using (var dk = new Rfc2898DeriveBytes(passwordText, salt))
                 {
                     // Use key to encrypt info using AES
                     using (var aes = new AesManaged())
@@ -242,11 +242,11 @@ namespace Microsoft.KerberosAuth.KerberosAuthInterface.Utilities
             if (data == null)
                 throw new ArgumentNullException("data");
 
-            foreach (var t1 in data)
+            foreach (var array in data)
             {
-                for (var i = 0; i < t1.Length; i++)
+                for (var i = 0; i < array.Length; i++)
                 {
-                    t1[i] = 0;
+                    array[i] = 0;
                 }
             }
         }
