@@ -54,7 +54,7 @@ namespace Microsoft.Online.KeyAndPolicyService.Contracts
                 throw new System.ArgumentException("Invalid format for the service bus connection string.", "serviceBusConnectionString");
             }
 
-            var tupleList = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
+            var properties = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
             var keyValuePairs = serviceBusConnectionString.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
             keyValuePairs.ForEach(s =>
             {
@@ -63,12 +63,12 @@ namespace Microsoft.Online.KeyAndPolicyService.Contracts
                 var indexOfEqual = s.IndexOf('=');
                 // Keys are matched without regard to case, as the Endpoint check above is, and a
                 // repeated key throws from Dictionary.Add.
-                tupleList.Add(s.Substring(0, indexOfEqual), s.Substring(indexOfEqual + 1, s.Length - 1 - indexOfEqual));
+                properties.Add(s.Substring(0, indexOfEqual), s.Substring(indexOfEqual + 1, s.Length - 1 - indexOfEqual));
             });
 
             // Throws KeyNotFoundException if the Endpoint, SharedAccessKeyName or SharedAccessKey
             // pair is missing.
-            var endpointProperty = tupleList["Endpoint"];
+            var endpointProperty = properties["Endpoint"];
             var startIndex = endpointProperty.IndexOf("sb://", System.StringComparison.OrdinalIgnoreCase) + "sb://".Length;
             var serviceBusNamespace = endpointProperty.Substring(startIndex, endpointProperty.IndexOf('.') - startIndex);
 
@@ -76,8 +76,8 @@ namespace Microsoft.Online.KeyAndPolicyService.Contracts
             {
                 ServiceBusNamespace = serviceBusNamespace,
                 ServiceUri = endpointProperty,
-                SharedAccessKeyName = tupleList["SharedAccessKeyName"],
-                SharedAccessKey = tupleList["SharedAccessKey"]
+                SharedAccessKeyName = properties["SharedAccessKeyName"],
+                SharedAccessKey = properties["SharedAccessKey"]
             };
         }
     }
